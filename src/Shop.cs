@@ -1,0 +1,133 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using System;
+using UnityEngine.Analytics;
+
+public class Shop : MonoBehaviour
+{
+    public GameObject timePanel;
+    public Text timeShop;
+    public Text timeStartPanel;
+
+    private DateTime endTime;
+    private int act;
+
+    IEnumerator Start()
+    {
+        yield return new WaitForSeconds(0.2f);
+        // The first run records the day of year that the discount cycle counts from.
+        if (PlayerSave.GetInt("ActionStart") == 0)
+        {
+            PlayerSave.SetInt("ActionTime", System.DateTime.Now.DayOfYear);
+            PlayerSave.SetInt("ActionStart", 1);
+            PlayerSave.SetInt("DateActionDay", 1);
+            SetTimeRate();
+        }
+
+        // The offer appears once the day of year reaches ActionTime + 7 + TimesDiscount. It ends
+        // when the day of month reaches DateActionDay, which is set to tomorrow here.
+        if (System.DateTime.Now.DayOfYear >= PlayerSave.GetInt("ActionTime") + 7 + PlayerSave.GetInt("TimesDiscount") && PlayerSave.GetInt("ShopPanel2") == 0)
+        {
+            UIMenu.instance.panelDiscount.SetActive(true);
+            PlayerSave.SetInt("ShopPanel2", 1);
+            PlayerSave.SetInt("DateActionDay", DateTime.Now.Day + 1);
+            print("action");
+        }
+
+        UIMenu.instance.panelTimeDiscount.SetActive(false);
+
+        // The 1st of the month plus DateActionDay − 1 days is the next midnight. On the 14th,
+        // DateActionDay 15 gives the 15th at 00:00. On the last day, one past the month's length
+        // lands on the next 1st.
+        endTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0).AddDays(PlayerSave.GetInt("DateActionDay") - 1);
+
+        TimeSpan t = endTime.Subtract(DateTime.Now);
+        string countDown = string.Format("{0}", t.Hours);
+
+        if (PlayerSave.GetInt("DateActionDay") <= DateTime.Now.Day && PlayerSave.GetInt("ShopPanel2") == 1)
+        {
+
+            PlayerSave.SetInt("ShopPanel2", 0);
+            PlayerSave.SetInt("ActionStart", 0);
+            // Pushes the next offer 7 more days out.
+            PlayerSave.SetInt("TimesDiscount", PlayerSave.GetInt("TimesDiscount") + 7);
+            print("end action");
+        }
+        if (PlayerSave.GetInt("ShopPanel2") == 1)
+        {
+            UIMenu.instance.panelTimeDiscount.SetActive(true);
+            Analytics.CustomEvent("Discount", new Dictionary<string, object>());
+        }
+        else
+        {
+            UIMenu.instance.panelTimeDiscount.SetActive(false);
+        }
+        // Caches the flag for OpenShop and Update. It is only refreshed here.
+        act = PlayerSave.GetInt("ShopPanel2");
+        PlayerSaveFile.SaveFile();
+    }
+
+    public void Ok()
+    {
+        UIMenu.instance.panelDiscount.SetActive(false);
+        MainMenu.instance.OpenShop(true);
+        OpenShop();
+        Analytics.CustomEvent("Ok open discount ", new Dictionary<string, object>());
+        Sound.ButtonPlay();
+    }
+
+    public void No()
+    {
+        UIMenu.instance.panelDiscount.GetComponent<Animator>().SetBool("rev", true);
+        Analytics.CustomEvent("No open discount ", new Dictionary<string, object>());
+        Sound.ButtonPlay();
+    }
+
+    public void OpenShop()
+    {
+        for (int i = 0; i < UIMenu.instance.panelShopDis.Length; i++)
+        {
+            if(act==0)
+            {
+                UIMenu.instance.panelShopDis[i].SetActive(false);
+                timePanel.SetActive(false);
+            }
+            else
+            {
+                UIMenu.instance.panelShopDis[i].SetActive(true);
+                timePanel.SetActive(true);
+            }
+        }
+    }
+
+    public void SetTimeRate()
+    {
+        // Stores tomorrow's day of year.
+        PlayerSave.SetInt("TimeRate", System.DateTime.Now.DayOfYear + 1);
+    }
+
+    private void Update()
+    {
+        if (act == 1)
+        {
+            TimeSpan t = endTime.Subtract(DateTime.Now);
+            string countDown = string.Format("{0}"+ LocalizationManager.GetWord("h")+" : {1}"+ LocalizationManager.GetWord("m"), t.Hours, t.Minutes);
+            if (UIMenu.instance.panelShop.activeSelf)
+            {
+                timeShop.text = countDown;
+            }
+
+            timeStartPanel.text = countDown;
+            // Past midnight the saved flags are cleared, but act stays 1, so the countdown keeps
+            // running until Start runs again.
+            if (t.Hours < 0)
+            {
+                PlayerSave.SetInt("ShopPanel2", 0);
+                PlayerSave.SetInt("ActionStart", 0);
+            }
+        }
+    }
+
+}
