@@ -70,6 +70,7 @@ public class SceneLoadMenu : MonoBehaviour
     public void Ok()
     {
         _anim.SetBool("rev",true);
+        Invoke("Load", 2);
     }
 
     void Load()
