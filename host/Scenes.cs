@@ -198,8 +198,8 @@ namespace Host
 			triggerClock.clock = Obj("clock", clock.transform);
 			triggerClock.particle = Obj("particle", clock.transform, false);
 			Box("Jump", map.transform, new Vector3(0, 0.05f, 60), new Vector3(4, 0.2f, 10), "Jump");
-			Box("Crash", map.transform, new Vector3(-4, 0.5f, 100), new Vector3(2, 3, 40), "Crash").AddComponent<DrawBox>();
-			Box("Lose", map.transform, new Vector3(4, 0.5f, 100), new Vector3(2, 3, 40), "Lose", true);
+			Box("Crash", map.transform, new Vector3(-4, 0.5f, 140), new Vector3(2, 3, 120), "Crash").AddComponent<DrawBox>();
+			Box("Lose", map.transform, new Vector3(4, 0.5f, 140), new Vector3(2, 3, 120), "Lose", true);
 			Box("Win", map.transform, new Vector3(0, 1, 800), new Vector3(10, 4, 2), "Win", true);
 			GameObject rotating = Box("RotatingPlatform", map.transform, new Vector3(0, 3, 150), new Vector3(4, 1, 4));
 			Platfotm rotate = rotating.AddComponent<Platfotm>();

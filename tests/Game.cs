@@ -2,6 +2,7 @@
 // game server stand-in, and drives it with the host's commands.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Host;
@@ -58,6 +59,25 @@ public sealed class Game : IDisposable
 	}
 
 	public Game Frames(int n) => Do("frames " + n);
+
+	/// <summary>Runs frames until done holds, failing if it doesn't within max frames.</summary>
+	public Game Until(Func<bool> done, int max = 3000)
+	{
+		for (; max > 0 && !done(); max--) Frames(1);
+		Assert.True(done());
+		return this;
+	}
+
+	/// <summary>Steers into the Crash block on the left until the lose screen opens.</summary>
+	public Game Crash()
+	{
+		Until(() => Ball.distance > 70).Do("press left");
+		return Until(() => UI.panelLose.activeSelf).Do("release left");
+	}
+
+	public static int Crystals => PlayerSave.GetInt("Crystal");
+
+	public static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
 
 	/// <summary>Starts the program in that scene (the menu by default) and runs some frames.</summary>
 	public Game Start(string scene = "Scene_0", int frames = 70)
