@@ -229,6 +229,7 @@ public class Setting : MonoBehaviour
         PlayerSave.SetInt("Crystal", PlayerSave.GetInt("Crystal") + 500);
         Application.OpenURL("https://www.facebook.com/groups/example-game-group/");
         PlayerSave.SetInt("FacebookGroup",1);
+        UIMenu.GetCrystal();
         UIMenu.instance.buttonFacebook.SetActive(false);
         PlayerSaveFile.SaveFile();
         Sound.ButtonPlay();

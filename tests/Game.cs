@@ -15,12 +15,15 @@ public sealed class Game : IDisposable
 {
 	public const string Returning = "PlayerID=twb7;NamePlayer=Ann";
 	readonly HttpListener server;
+	readonly TextWriter console = Console.Out;
+	readonly StringWriter printed = new StringWriter();
 	public readonly string scores;
 
 	/// <summary>save: "key=value;..." written as the save file, null for none; scores: the
 	/// server's scores file; offline: the server can't be reached.</summary>
 	public Game(string save = Returning, string scoresFile = "", bool offline = false)
 	{
+		Console.SetOut(printed);
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		PlayerSave.values.Clear();
 		if (save != null)
@@ -47,7 +50,14 @@ public sealed class Game : IDisposable
 		Input.acceleration = Vector3.zero;
 	}
 
-	public void Dispose() => server.Stop();
+	public void Dispose()
+	{
+		server.Stop();
+		Console.SetOut(console);
+	}
+
+	/// <summary>What the program printed.</summary>
+	public string Printed => printed.ToString();
 
 	public static UIMenu UI => UIMenu.instance;
 	public static Player Ball => Player.instance;
