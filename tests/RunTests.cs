@@ -44,6 +44,9 @@ public class RunTests
 			fog.Add(Camera.main.backgroundColor);
 		}
 		Assert.True(overhead.enabled);
+		Assert.NotEqual(0, Find("SlidingPlatform").transform.localPosition.x);
+		Assert.Equal(Quaternion.Euler(120, 0, 0) * Vector3.forward, Find("Shadow").transform.forward);
+		Assert.Equal(Ball.transform.position, Find("ShadowBall").transform.position);
 		Assert.True(far.activeSelf);
 		Assert.InRange(Ball.speed, 65, 71);
 		Assert.NotEqual(0, CurvedControls.instance._mat[0].GetFloat("_X"));

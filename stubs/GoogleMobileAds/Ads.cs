@@ -44,7 +44,7 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd : Ad
 	{
-		public InterstitialAd(string adUnitId) : base("interstitial " + adUnitId) { }
+		public InterstitialAd(string adUnitId) : base("interstitial") { }
 		public void LoadAd(AdRequest request) => Load();
 	}
 
