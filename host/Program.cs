@@ -67,8 +67,8 @@ namespace Host
 					object target = Active(path[0]);
 					foreach (string name in path.Skip(1).SkipLast(1)) target = Get(target, name);
 					MemberInfo member = target.GetType().GetMember(path[^1])[0];
-					if (member is FieldInfo f) f.SetValue(target, Convert.ChangeType(arg, f.FieldType, CultureInfo.InvariantCulture));
-					else ((PropertyInfo)member).SetValue(target, Convert.ChangeType(arg, ((PropertyInfo)member).PropertyType, CultureInfo.InvariantCulture));
+					if (member is FieldInfo f) f.SetValue(target, Convert.ChangeType(arg ?? "", f.FieldType, CultureInfo.InvariantCulture));
+					else ((PropertyInfo)member).SetValue(target, Convert.ChangeType(arg ?? "", ((PropertyInfo)member).PropertyType, CultureInfo.InvariantCulture));
 					break;
 				case "press":
 				case "release":

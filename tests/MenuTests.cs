@@ -131,8 +131,7 @@ public class MenuTests
 		game.Do("set UIMenu.controll.isOn true", "click Setting.SetControll", "set UIMenu.sensivity.value 1.5", "click Setting.SetSensivity");
 		Assert.Equal("Tilt", UI.controllText.text);
 		game.Do("set UIMenu.namePlayer.text Bob", "click Setting.SetName");
-		UI.namePlayer.text = "";
-		game.Do("click Setting.SetName", "click Setting.OpenSetting false");
+		game.Do("set UIMenu.namePlayer.text", "click Setting.SetName", "click Setting.OpenSetting false");
 		Assert.Equal("Bob", UI.namePlayer.text);
 		PlayerSaveFile.LoadFile();
 		Assert.Equal("0 1 0 1.5 0.7 Bob", string.Join(" ", PlayerSave.GetInt("Sound"), PlayerSave.GetInt("Music"), PlayerSave.GetInt("Controll"),
@@ -253,11 +252,11 @@ public class MenuTests
 		PlayerSaveFile.SaveFile();
 		PlayerSave.values.Clear();
 		PlayerSaveFile.LoadFile();
-		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Assert.Equal(12, Crystals);
 		Assert.Equal(0.35f, PlayerSave.GetFloat("Sensivity"));
 		Assert.Equal("Zoë B", PlayerSave.GetString("NamePlayer"));
 		Assert.Equal(new Vector3(1.5f, -2, 300.25f), PlayerSave.GetPosition("NewRecord0"));
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]

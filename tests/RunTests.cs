@@ -51,6 +51,7 @@ public class RunTests
 		Assert.InRange(Ball.speed, 65, 71);
 		Assert.NotEqual(0, CurvedControls.instance._mat[0].GetFloat("_X"));
 		Assert.True(fog.Distinct().Count() > 1);
+		Assert.NotEqual(default, CurvedControls.instance._mat[2].GetColor("_EmissionColor"));
 	}
 }
 

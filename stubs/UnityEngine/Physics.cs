@@ -83,7 +83,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class Physics
@@ -165,7 +164,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			var hit = Hits(origin, direction.normalized, maxDistance, layerMask).OrderBy(h => h.distance).FirstOrDefault();
-			hitInfo = new RaycastHit { collider = hit.box, distance = hit.distance };
+			hitInfo = new RaycastHit { collider = hit.box };
 			return hit.box != null;
 		}
 	}
