@@ -265,22 +265,27 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList()) Call(b, name, arg);
 		}
 
+		/// <summary>The enabled behaviours on active objects, each checked when it is reached.</summary>
+		static IEnumerable<MonoBehaviour> Running()
+		{
+			return objects.ToList().SelectMany(go => go.components.OfType<MonoBehaviour>().ToList())
+				.Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy);
+		}
+
 		static void Broadcast(string name)
 		{
-			foreach (GameObject go in objects.ToList())
-				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
-					if (b.started && b.enabled && !b.destroyed && go.activeInHierarchy) Call(b, name);
+			foreach (MonoBehaviour b in Running())
+				if (b.started) Call(b, name);
 		}
 
 		static void StartAll()
 		{
-			foreach (GameObject go in objects.ToList())
-				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
-					if (!b.started && b.awoken && b.enabled && !b.destroyed && go.activeInHierarchy)
-					{
-						b.started = true;
-						if (Call(b, "Start") is IEnumerator steps) StartRoutine(b, steps);
-					}
+			foreach (MonoBehaviour b in Running())
+				if (!b.started && b.awoken)
+				{
+					b.started = true;
+					if (Call(b, "Start") is IEnumerator steps) StartRoutine(b, steps);
+				}
 		}
 
 		internal static void StartRoutine(MonoBehaviour owner, IEnumerator steps)
