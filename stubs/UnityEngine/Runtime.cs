@@ -147,7 +147,7 @@ namespace UnityEngine
 		public static int targetFrameRate;
 		public static bool isEditor => false;
 		public static string loadedLevelName;
-		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), identifier);
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), identifier);
 		public static event Action quitting;
 
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
