@@ -341,7 +341,7 @@ public class MainMenu : MonoBehaviour
 
         GameController.instance.DestroyMap();
 
-        AudioListener.volume = _open ? 1 : (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
+        AudioListener.volume = (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
 
         Sound.instance.MusicStop(true);
         GetComponent<Video>().VideoView();
@@ -425,17 +425,17 @@ public class MainMenu : MonoBehaviour
             OpenRate(true);
         }
 
-        if (RateCounter % 5 == 0)
+        if (PlayerSave.GetInt("Rate") == 0 && RateCounter % 5 == 0)
         {
             Analytics.CustomEvent("Rate5", new Dictionary<string, object>());
         }
 
-        if (RateCounter % 10 == 0)
+        if (PlayerSave.GetInt("Rate") == 0 && RateCounter % 10 == 0)
         {
             Analytics.CustomEvent("Rate10", new Dictionary<string, object>());
         }
 
-        if (RateCounter % 15 == 0)
+        if (PlayerSave.GetInt("Rate") == 0 && RateCounter % 15 == 0)
         {
             Analytics.CustomEvent("Rate15", new Dictionary<string, object>());
         }
@@ -505,7 +505,7 @@ public class MainMenu : MonoBehaviour
 
         GameController.instance.DestroyMap();
 
-        AudioListener.volume = _open ? 1 : (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
+        AudioListener.volume = (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
         Sound.instance.MusicStop(true);
         GetComponent<Video>().VideoView();
         GetComponent<Leaderbord>().Start();

@@ -82,7 +82,7 @@ public class Platfotm : MonoBehaviour
                     print("rotate " );
                 }
 
-                transform.localRotation = Quaternion.Euler(transform.localRotation.x, transform.localRotation.y, zRot);
+                transform.localRotation = Quaternion.Euler(transform.localEulerAngles.x, transform.localEulerAngles.y, zRot);
             }
 
             if (_type == Type.Position)

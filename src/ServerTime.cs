@@ -68,10 +68,10 @@ public class ServerTime : MonoBehaviour
             _endTimeServer = new DateTime(_time.Year, _time.Month, 1, 0, 0, 0).AddMonths(1);
         }
 
-        // The gap is always under a day. For example, 22:15:30 leaves 1 h 44 m 30 s, which is
-        // shown with hours because the hour count is at least 1.
+        // The gap is at most a day, so it is counted in whole hours up to 24. For example, 22:15:30
+        // leaves 1 h 44 m 30 s, which is shown with hours because the hour count is at least 1.
         TimeSpan ts = _endTimeServer.Subtract(_time);
-        int _hour = ts.Hours;
+        int _hour = (int)ts.TotalHours;
         int _minute = ts.Minutes;
 
         _h = _hour;

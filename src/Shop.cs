@@ -17,36 +17,35 @@ public class Shop : MonoBehaviour
     IEnumerator Start()
     {
         yield return new WaitForSeconds(0.2f);
-        // The first run records the day of year that the discount cycle counts from.
+        // The first run records the day that the discount cycle counts from. Days are counted
+        // from DateTime.MinValue, so they keep growing across months and years.
         if (PlayerSave.GetInt("ActionStart") == 0)
         {
-            PlayerSave.SetInt("ActionTime", System.DateTime.Now.DayOfYear);
+            PlayerSave.SetInt("ActionTime", (DateTime.Now - DateTime.MinValue).Days);
             PlayerSave.SetInt("ActionStart", 1);
             PlayerSave.SetInt("DateActionDay", 1);
             SetTimeRate();
         }
 
-        // The offer appears once the day of year reaches ActionTime + 7 + TimesDiscount. It ends
-        // when the day of month reaches DateActionDay, which is set to tomorrow here.
-        if (System.DateTime.Now.DayOfYear >= PlayerSave.GetInt("ActionTime") + 7 + PlayerSave.GetInt("TimesDiscount") && PlayerSave.GetInt("ShopPanel2") == 0)
+        // The offer appears once the day reaches ActionTime + 7 + TimesDiscount. It ends when the
+        // day reaches DateActionDay, which is set to tomorrow here.
+        if ((DateTime.Now - DateTime.MinValue).Days >= PlayerSave.GetInt("ActionTime") + 7 + PlayerSave.GetInt("TimesDiscount") && PlayerSave.GetInt("ShopPanel2") == 0)
         {
             UIMenu.instance.panelDiscount.SetActive(true);
             PlayerSave.SetInt("ShopPanel2", 1);
-            PlayerSave.SetInt("DateActionDay", DateTime.Now.Day + 1);
+            PlayerSave.SetInt("DateActionDay", (DateTime.Now - DateTime.MinValue).Days + 1);
             print("action");
         }
 
         UIMenu.instance.panelTimeDiscount.SetActive(false);
 
-        // The 1st of the month plus DateActionDay − 1 days is the next midnight. On the 14th,
-        // DateActionDay 15 gives the 15th at 00:00. On the last day, one past the month's length
-        // lands on the next 1st.
-        endTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0).AddDays(PlayerSave.GetInt("DateActionDay") - 1);
+        // The start of day DateActionDay is the midnight that ends the offer.
+        endTime = DateTime.MinValue.AddDays(PlayerSave.GetInt("DateActionDay"));
 
         TimeSpan t = endTime.Subtract(DateTime.Now);
         string countDown = string.Format("{0}", t.Hours);
 
-        if (PlayerSave.GetInt("DateActionDay") <= DateTime.Now.Day && PlayerSave.GetInt("ShopPanel2") == 1)
+        if (PlayerSave.GetInt("DateActionDay") <= (DateTime.Now - DateTime.MinValue).Days && PlayerSave.GetInt("ShopPanel2") == 1)
         {
 
             PlayerSave.SetInt("ShopPanel2", 0);
@@ -122,7 +121,7 @@ public class Shop : MonoBehaviour
             timeStartPanel.text = countDown;
             // Past midnight the saved flags are cleared, but act stays 1, so the countdown keeps
             // running until Start runs again.
-            if (t.Hours < 0)
+            if (t.TotalHours < 0)
             {
                 PlayerSave.SetInt("ShopPanel2", 0);
                 PlayerSave.SetInt("ActionStart", 0);

@@ -138,11 +138,10 @@ public class UIMenu : MonoBehaviour {
 			var timeWWW = new WWW ("http://time-service.example/Slope/requestTime.php");
 			yield return timeWWW;
 
-			// An empty reply skips the daily reset; Convert.ToDateTime throws if the text is not a
-			// date.
-			if (timeWWW.text!=string.Empty) {
+			// An empty reply, or one that is not a date, skips the daily reset.
+			DateTime dateTime;
+			if (timeWWW.text!=string.Empty && DateTime.TryParse(timeWWW.text, out dateTime)) {
 
-				DateTime dateTime=Convert.ToDateTime(timeWWW.text);
 				int day=dateTime.DayOfYear;
 
 				// Only the day number is compared; any change clears the award flag and the three

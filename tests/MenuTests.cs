@@ -8,6 +8,9 @@ using static Game;
 
 public class MenuTests
 {
+	/// <summary>Days since DateTime.MinValue, as the shop counts them.</summary>
+	static readonly int Today = (DateTime.Now - DateTime.MinValue).Days;
+
 	[Fact]
 	public void NewPlayer()
 	{
@@ -162,7 +165,7 @@ public class MenuTests
 	[Fact]
 	public void CrystalShopAndDiscount()
 	{
-		using var game = new Game(Returning + ";ActionStart=1;ActionTime=" + (DateTime.Now.DayOfYear - 7)).Start(frames: 20);
+		using var game = new Game(Returning + ";ActionStart=1;ActionTime=" + (Today - 7)).Start(frames: 20);
 		Assert.True(UI.panelDiscount.activeSelf);
 		Assert.True(UI.panelTimeDiscount.activeSelf);
 		TimeSpan left = DateTime.Today.AddDays(1) - DateTime.Now;
@@ -182,11 +185,11 @@ public class MenuTests
 	public void DiscountFirstDayAndEnd()
 	{
 		using var first = new Game().Start(frames: 20);
-		Assert.Equal(DateTime.Now.DayOfYear, PlayerSave.GetInt("ActionTime"));
+		Assert.Equal(Today, PlayerSave.GetInt("ActionTime"));
 		Assert.False(UI.panelDiscount.activeSelf);
 		first.Do("click MainMenu.OpenShop true");
 		Assert.All(UI.panelShopDis, p => Assert.False(p.activeSelf));
-		using var end = new Game(Returning + ";ActionStart=1;ShopPanel2=1;ActionTime=" + (DateTime.Now.DayOfYear - 8) + ";DateActionDay=" + DateTime.Now.Day).Start(frames: 20);
+		using var end = new Game(Returning + ";ActionStart=1;ShopPanel2=1;ActionTime=" + (Today - 8) + ";DateActionDay=" + Today).Start(frames: 20);
 		Assert.Equal(0, PlayerSave.GetInt("ShopPanel2"));
 		Assert.Equal(7, PlayerSave.GetInt("TimesDiscount"));
 		Assert.False(UI.panelTimeDiscount.activeSelf);

@@ -27,6 +27,7 @@ public class RunTests
 	{
 		using var game = new Game(Returning + ";Distance0=50").Run();
 		Renderer overhead = Find("RotatingPlatform").GetComponent<Renderer>();
+		overhead.transform.localRotation = Quaternion.Euler(0, 10, 0);
 		Quaternion tilt = overhead.transform.rotation;
 		GameObject far = Find("Far");
 		Assert.False(far.activeSelf);
@@ -34,6 +35,7 @@ public class RunTests
 		Assert.Equal(Ball.distance + " m", UI.textDistance.text);
 		Assert.True(UI.panelNewRecord.activeSelf);
 		Assert.NotEqual(tilt, overhead.transform.rotation);
+		Assert.Equal(10, overhead.transform.localEulerAngles.y, 1);
 		game.Until(() => Ball.distance > 152);
 		Assert.False(overhead.enabled);
 		Assert.Equal(Ball.transform.position.z - 10, Camera.main.transform.position.z, 2);
@@ -243,8 +245,9 @@ public class LoseTests
 	[Fact]
 	public void MenuSettingsAndReplay()
 	{
-		using var game = new Game().Run();
+		using var game = new Game(Returning + ";Sound=1").Run();
 		game.Frames(60).Do("click MainMenu.Pause true", "click MainMenu.Menu true").Frames(1);
+		Assert.Equal(0, AudioListener.volume);
 		Assert.True(UI.panelStart.activeSelf);
 		Assert.False(UI.panelPause.activeSelf);
 		Assert.False(GameController.instance.mapObj.activeSelf);
@@ -252,6 +255,7 @@ public class LoseTests
 		game.Do("click MainMenu.OpenType true", "click MainMenu.SelectType 0").Frames(200);
 		game.Do("click MainMenu.Pause true", "click MainMenu.OpenSettings true").Frames(1);
 		Assert.True(UI.panelSetting.activeSelf);
+		Assert.Equal(0, AudioListener.volume);
 		Assert.False(Camera.main.GetComponent<FallowCamera>().enabled);
 		game.Do("click Setting.OpenSetting false", "click MainMenu.OpenType true", "click MainMenu.SelectType 0").Frames(200).Crash();
 		game.Do("click UIMenu.Replay").Frames(300);

@@ -36,6 +36,7 @@ public class ServerTests
 	public void Leaderboard()
 	{
 		using var game = new Game(Returning, "EasyAllTime\ttwb1\tBea\t500\t\n").Run();
+		Assert.Equal("24h 0m 0s", UI.timerServer.text);
 		game.Until(() => Ball.distance > 50).Do("click MainMenu.Pause true");
 		int reached = Ball.distance;
 		game.Do("click MainMenu.Menu true", "click MainMenu.OpenType true", "click MainMenu.OpenLeaderboard true").Frames(70);
