@@ -19,9 +19,10 @@ public class Shop : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         // The first run records the day that the discount cycle counts from. Days are counted
         // from DateTime.MinValue, so they keep growing across months and years.
+        int today = (DateTime.Now - DateTime.MinValue).Days;
         if (PlayerSave.GetInt("ActionStart") == 0)
         {
-            PlayerSave.SetInt("ActionTime", (DateTime.Now - DateTime.MinValue).Days);
+            PlayerSave.SetInt("ActionTime", today);
             PlayerSave.SetInt("ActionStart", 1);
             PlayerSave.SetInt("DateActionDay", 1);
             SetTimeRate();
@@ -29,11 +30,11 @@ public class Shop : MonoBehaviour
 
         // The offer appears once the day reaches ActionTime + 7 + TimesDiscount. It ends when the
         // day reaches DateActionDay, which is set to tomorrow here.
-        if ((DateTime.Now - DateTime.MinValue).Days >= PlayerSave.GetInt("ActionTime") + 7 + PlayerSave.GetInt("TimesDiscount") && PlayerSave.GetInt("ShopPanel2") == 0)
+        if (today >= PlayerSave.GetInt("ActionTime") + 7 + PlayerSave.GetInt("TimesDiscount") && PlayerSave.GetInt("ShopPanel2") == 0)
         {
             UIMenu.instance.panelDiscount.SetActive(true);
             PlayerSave.SetInt("ShopPanel2", 1);
-            PlayerSave.SetInt("DateActionDay", (DateTime.Now - DateTime.MinValue).Days + 1);
+            PlayerSave.SetInt("DateActionDay", today + 1);
             print("action");
         }
 
@@ -45,7 +46,7 @@ public class Shop : MonoBehaviour
         TimeSpan t = endTime.Subtract(DateTime.Now);
         string countDown = string.Format("{0}", t.Hours);
 
-        if (PlayerSave.GetInt("DateActionDay") <= (DateTime.Now - DateTime.MinValue).Days && PlayerSave.GetInt("ShopPanel2") == 1)
+        if (PlayerSave.GetInt("DateActionDay") <= today && PlayerSave.GetInt("ShopPanel2") == 1)
         {
 
             PlayerSave.SetInt("ShopPanel2", 0);
