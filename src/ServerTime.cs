@@ -32,7 +32,10 @@ public class ServerTime : MonoBehaviour
     {
         WWW timeWWW = new WWW("http://gameserver.example/Slope/requestTime.php");
         yield return timeWWW;
-        networkDateTimeDay = Convert.ToDateTime(timeWWW.text);
+        // A reply that is not a date keeps the time stored before.
+        DateTime dateTime;
+        if (DateTime.TryParse(timeWWW.text, out dateTime))
+            networkDateTimeDay = dateTime;
     }
 
     public void ToEndServer()
