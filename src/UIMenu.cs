@@ -140,7 +140,7 @@ public class UIMenu : MonoBehaviour {
 
 			// An empty reply, or one that is not a date, skips the daily reset.
 			DateTime dateTime;
-			if (timeWWW.text!=string.Empty && DateTime.TryParse(timeWWW.text, out dateTime)) {
+			if (DateTime.TryParse(timeWWW.text, out dateTime)) {
 
 				int day=dateTime.DayOfYear;
 
