@@ -14,6 +14,6 @@ public class DrawBox : MonoBehaviour {
 		Gizmos.matrix = rotationMatrix;
 		
 		Gizmos.color = Color.white;
-		Gizmos.DrawWireCube(transform.position - transform.position, box.size);
+		Gizmos.DrawWireCube(Vector3.zero, box.size);
 	}
 }

@@ -43,7 +43,7 @@ public class GameController : MonoBehaviour {
 	public static void SetGame(int gameDiffcylicty){
 		instance.map = 0;
 		instance.game = gameDiffcylicty;
-		UIMenu.instance.panelTimeGame.SetActive((gameDiffcylicty == 0) ? false : true);
+		UIMenu.instance.panelTimeGame.SetActive(gameDiffcylicty != 0);
 		instance.timer = (gameDiffcylicty == 1)? 30:25;
 		instance.LoadMap(gameDiffcylicty);
 	}
@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour {
 	}
 	public static void GetClock(int time){
 		if(instance.timer < 60)
-			instance.timer += (instance.game == 1) ? time: time;
+			instance.timer += time;
 	}
 	/// <summary>
 	/// Places the record panel 12 units above the saved NewRecord position for that mode, at x 0.
@@ -106,7 +106,7 @@ public class GameController : MonoBehaviour {
 		// Only listChild[0] targets are culled: active within 500 units of the player.
 		for (int i = 0; i < listChild[0].target.Length; i++) {
 			float dist = Vector3.Distance(Player.instance.gameObject.transform.position, listChild[0].target[i].position);
-			listChild[0].target[i].gameObject.SetActive(dist < 500 ? true : false);
+			listChild[0].target[i].gameObject.SetActive(dist < 500);
 		}
 		// Between 10 and 50 units travelled, the tutorial panel plays its hiding animation.
 		if(Player.instance.distance > 10 && UIMenu.instance.panelTut_1.activeSelf && Player.instance.distance < 50){
@@ -167,7 +167,7 @@ public class GameController : MonoBehaviour {
 	public void LoadMap(int _type){
 		StartCoroutine(Map(_type));
 		UIMenu.instance.panelTut_1.SetActive(true);
-		bool controll = (PlayerSave.GetInt("Controll")== 1) ? true : false;
+		bool controll = PlayerSave.GetInt("Controll") == 1;
 		UIMenu.instance.imgBut.SetActive(controll);
 		UIMenu.instance.imgAccel.SetActive(!controll);
 		UIMenu.instance.textTut_1.text = LocalizationManager.GetWord((controll) ? "Tut_But" :"Tut_accel");

@@ -88,8 +88,8 @@ public class MainMenu : MonoBehaviour
         UIMenu.instance.textHardButton.text = (PlayerSave.GetInt("Distance0") >= 100) ? LocalizationManager.GetWord("12") : LocalizationManager.GetWord("Hard");
         UIMenu.instance.textHardcoreButton.text = (PlayerSave.GetInt("Distance1") >= 500) ? LocalizationManager.GetWord("14") : LocalizationManager.GetWord("Hardcore");
 
-        UIMenu.instance.buttonHardPlay.SetActive((PlayerSave.GetInt("Distance0") >= 100) ? true : false);
-        UIMenu.instance.buttonHardcorePlay.SetActive((PlayerSave.GetInt("Distance1") >= 500) ? true : false);
+        UIMenu.instance.buttonHardPlay.SetActive(PlayerSave.GetInt("Distance0") >= 100);
+        UIMenu.instance.buttonHardcorePlay.SetActive(PlayerSave.GetInt("Distance1") >= 500);
 
         Sound.ButtonPlay();
         
@@ -611,11 +611,7 @@ public class MainMenu : MonoBehaviour
 
     public void Quit()
     {
-#if !UNITY_EDITOR
         Application.Quit();
-#else
-        Application.Quit();
-#endif
     }
 
     void Update()

@@ -13,7 +13,7 @@ public class OffCanvas : MonoBehaviour {
         // Pressing Q toggles obj on and off.
         if (Input.GetKeyDown("q"))
         {
-            obj.SetActive(obj.activeSelf ? false : true);
+            obj.SetActive(!obj.activeSelf);
         }
     }
 }

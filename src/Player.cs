@@ -107,7 +107,7 @@ public class Player : MonoBehaviour
         _mat[0] = _renderer.material;
         _mat[1] = Resources.Load("Material/Transparent/Ball_" + PlayerSave.GetInt("Ball")) as Material;
         gameObject.GetComponent<MeshFilter>().mesh = MainMenu.instance.meshBall[PlayerSave.GetInt("Ball")];
-        gameObject.GetComponent<Player>()._light.color = MainMenu.instance.emmissionLight[PlayerSave.GetInt("Ball")];
+        _light.color = MainMenu.instance.emmissionLight[PlayerSave.GetInt("Ball")];
     }
 
     public void SetBall()
@@ -222,7 +222,6 @@ public class Player : MonoBehaviour
                 rb.AddForce(new Vector3(Input.acceleration.x, 0, 0) * powerControl * Time.deltaTime * PlayerSave.GetFloat("Sensivity"));
             }
 
-            float dist = lastCollision.position.y - transform.position.y;
             // The forward push only applies while grounded; OnCollisionExit sets air and
             // OnCollisionStay clears it.
             if (!air)
@@ -388,7 +387,7 @@ public class Player : MonoBehaviour
         {
             MainMenu.instance.Pause(true);
             // Reaching Win pauses the game and hides Resume, so the run cannot be continued.
-            UIMenu.instance.textDistacePause.text = instance.distance.ToString() +" " +LocalizationManager.GetWord("m")+ Environment.NewLine + LocalizationManager.GetWord("Win");
+            UIMenu.instance.textDistacePause.text = distance.ToString() +" " +LocalizationManager.GetWord("m")+ Environment.NewLine + LocalizationManager.GetWord("Win");
             GameObject con = UIMenu.instance.panelPause.transform.Find("ButtonResume").gameObject;
             con.SetActive(false);
         }

@@ -49,9 +49,9 @@ public class Setting : MonoBehaviour
             PlayerSave.SetString("VersionGame", Application.version);
         }
 
-        UIMenu.instance.buttonRate.SetActive(PlayerSave.GetInt("Rate") == 0 ? true : false);
-        UIMenu.instance.buttonFacebook.SetActive(PlayerSave.GetInt("FacebookGroup") == 0 ? true : false);
-        UIMenu.instance.buttonRemove.SetActive(PlayerSave.GetInt("AdsOff") == 0 ? true : false);
+        UIMenu.instance.buttonRate.SetActive(PlayerSave.GetInt("Rate") == 0);
+        UIMenu.instance.buttonFacebook.SetActive(PlayerSave.GetInt("FacebookGroup") == 0);
+        UIMenu.instance.buttonRemove.SetActive(PlayerSave.GetInt("AdsOff") == 0);
 
     }
 
@@ -65,9 +65,9 @@ public class Setting : MonoBehaviour
         {
             // The toggles also use 0 for on. The control toggle on means tilt (Controll 0), which
             // matches Player, where 1 means buttons.
-            UIMenu.instance.sound.isOn = PlayerSave.GetInt("Sound") == 0 ? true : false;
-            UIMenu.instance.music.isOn = PlayerSave.GetInt("Music") == 0 ? true : false;
-            UIMenu.instance.controll.isOn= PlayerSave.GetInt("Controll") == 0 ? true : false;
+            UIMenu.instance.sound.isOn = PlayerSave.GetInt("Sound") == 0;
+            UIMenu.instance.music.isOn = PlayerSave.GetInt("Music") == 0;
+            UIMenu.instance.controll.isOn= PlayerSave.GetInt("Controll") == 0;
             Controll();
             UIMenu.instance.namePlayer.placeholder.GetComponent<Text>().text = PlayerSave.GetString("NamePlayer");
             UIMenu.instance.namePlayer.text = PlayerSave.GetString("NamePlayer");

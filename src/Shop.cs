@@ -43,9 +43,6 @@ public class Shop : MonoBehaviour
         // The start of day DateActionDay is the midnight that ends the offer.
         endTime = DateTime.MinValue.AddDays(PlayerSave.GetInt("DateActionDay"));
 
-        TimeSpan t = endTime.Subtract(DateTime.Now);
-        string countDown = string.Format("{0}", t.Hours);
-
         if (PlayerSave.GetInt("DateActionDay") <= today && PlayerSave.GetInt("ShopPanel2") == 1)
         {
 
@@ -105,7 +102,7 @@ public class Shop : MonoBehaviour
     public void SetTimeRate()
     {
         // Stores tomorrow's day of year.
-        PlayerSave.SetInt("TimeRate", System.DateTime.Now.DayOfYear + 1);
+        PlayerSave.SetInt("TimeRate", DateTime.Now.DayOfYear + 1);
     }
 
     private void Update()

@@ -28,7 +28,7 @@ public class Sound : MonoBehaviour {
 			// Integer Random.Range excludes its maximum, so this loads one of Sound_0 to Sound_3.
 			music = Instantiate (Resources.Load ("Music/Sound_" + Random.Range (0, 4))) as GameObject;
 			_audio = music.GetComponent<AudioSource> ();
-			_audio.mute = PlayerSave.GetInt ("Music") == 0 ? false : true;
+			_audio.mute = PlayerSave.GetInt ("Music") != 0;
 		}
 	}
 
@@ -46,7 +46,7 @@ public class Sound : MonoBehaviour {
 		if (music != null) {
 			// Pausing always mutes; unpausing falls back to the saved setting, where 0 means
 			// audible.
-			_audio.mute = _pause ? true : PlayerSave.GetInt ("Music") == 0 ? false : true;
+			_audio.mute = _pause || PlayerSave.GetInt ("Music") != 0;
 		}
 	}
 

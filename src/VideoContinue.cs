@@ -7,7 +7,7 @@ public class VideoContinue : MonoBehaviour {
 	public void LoadVideo(){
 	
 		// The continue button shows only when a rewarded video is ready.
-		UIMenu.instance.buttonVideoGame.SetActive (ServerManager.instance.rewardBasedVideo.IsLoaded()?true:false);
+		UIMenu.instance.buttonVideoGame.SetActive (ServerManager.instance.rewardBasedVideo.IsLoaded());
 	}
 
 	public void ViewVideo(){
