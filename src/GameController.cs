@@ -25,8 +25,8 @@ public class GameController : MonoBehaviour {
 	Color _lastColor;
 	Color _lastColorAmbient;
 	Color _colorLastFog;
-	int x;
-	int x1;
+	int colorIndex;
+	int lightIndex;
 	public float speedColor;
 	public Color[] ambientLight;
 	public Color[]colorFog;
@@ -40,12 +40,12 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	/// Mode 0 is untimed and hides the timer panel; mode 1 starts at 30 s, any other mode at 25 s.
 	/// </summary>
-	public static void SetGame(int gameDiffcylicty){
+	public static void SetGame(int gameType){
 		instance.map = 0;
-		instance.game = gameDiffcylicty;
-		UIMenu.instance.panelTimeGame.SetActive(gameDiffcylicty != 0);
-		instance.timer = (gameDiffcylicty == 1)? 30:25;
-		instance.LoadMap(gameDiffcylicty);
+		instance.game = gameType;
+		UIMenu.instance.panelTimeGame.SetActive(gameType != 0);
+		instance.timer = (gameType == 1)? 30:25;
+		instance.LoadMap(gameType);
 	}
 	/// <summary>
 	/// Gives 4 s only if time ran out, and re-arms lose so the next expiry ends the run again.
@@ -94,14 +94,14 @@ public class GameController : MonoBehaviour {
 		}
 		// Each frame closes a deltaTime * speedColor share of the gap. Example: speedColor 2 at 60
 		// fps closes about 3% per frame.
-		if(_lastColor != _colorPlatform[x]){
-			CPlatform();
+		if(_lastColor != _colorPlatform[colorIndex]){
+			ChangePlatformColor();
 		}
-		if(_lastColorAmbient != ambientLight[x1]){
-			CAmbient();
+		if(_lastColorAmbient != ambientLight[lightIndex]){
+			ChangeAmbientColor();
 		}
-		if(_colorLastFog != colorFog[x1]){
-			CFog();
+		if(_colorLastFog != colorFog[lightIndex]){
+			ChangeFogColor();
 		}
 		// Only listChild[0] targets are culled: active within 500 units of the player.
 		for (int i = 0; i < listChild[0].target.Length; i++) {
@@ -127,28 +127,28 @@ public class GameController : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Fog also uses x1, so colorFog needs at least as many entries as ambientLight.
+	/// Fog also uses lightIndex, so colorFog needs at least as many entries as ambientLight.
 	/// </summary>
 	public void RandomColor(){
-		x = Random.Range(0,_colorPlatform.Length);
-		x1 = Random.Range(0,ambientLight.Length);
+		colorIndex = Random.Range(0,_colorPlatform.Length);
+		lightIndex = Random.Range(0,ambientLight.Length);
 	}
-	void CPlatform(){
-		_lastColor.r = Mathf.Lerp(_lastColor.r,_colorPlatform[x].r,Time.deltaTime * speedColor);
-		_lastColor.g = Mathf.Lerp(_lastColor.g,_colorPlatform[x].g,Time.deltaTime * speedColor);
-		_lastColor.b = Mathf.Lerp(_lastColor.b,_colorPlatform[x].b,Time.deltaTime * speedColor);
+	void ChangePlatformColor(){
+		_lastColor.r = Mathf.Lerp(_lastColor.r,_colorPlatform[colorIndex].r,Time.deltaTime * speedColor);
+		_lastColor.g = Mathf.Lerp(_lastColor.g,_colorPlatform[colorIndex].g,Time.deltaTime * speedColor);
+		_lastColor.b = Mathf.Lerp(_lastColor.b,_colorPlatform[colorIndex].b,Time.deltaTime * speedColor);
 		CurvedControls.instance._mat[2].SetColor("_EmissionColor",_lastColor);
 	}
-	void CAmbient(){
-		_lastColorAmbient.r = Mathf.Lerp(_lastColorAmbient.r,ambientLight[x1].r,Time.deltaTime * speedColor);
-		_lastColorAmbient.g = Mathf.Lerp(_lastColorAmbient.g,ambientLight[x1].g,Time.deltaTime * speedColor);
-		_lastColorAmbient.b = Mathf.Lerp(_lastColorAmbient.b,ambientLight[x1].b,Time.deltaTime * speedColor);
+	void ChangeAmbientColor(){
+		_lastColorAmbient.r = Mathf.Lerp(_lastColorAmbient.r,ambientLight[lightIndex].r,Time.deltaTime * speedColor);
+		_lastColorAmbient.g = Mathf.Lerp(_lastColorAmbient.g,ambientLight[lightIndex].g,Time.deltaTime * speedColor);
+		_lastColorAmbient.b = Mathf.Lerp(_lastColorAmbient.b,ambientLight[lightIndex].b,Time.deltaTime * speedColor);
 		RenderSettings.ambientLight = _lastColorAmbient;
 	}
-	void CFog(){
-		_colorLastFog.r = Mathf.Lerp(_colorLastFog.r,colorFog[x1].r,Time.deltaTime * speedColor);
-		_colorLastFog.g = Mathf.Lerp(_colorLastFog.g,colorFog[x1].g,Time.deltaTime * speedColor);
-		_colorLastFog.b = Mathf.Lerp(_colorLastFog.b,colorFog[x1].b,Time.deltaTime * speedColor);
+	void ChangeFogColor(){
+		_colorLastFog.r = Mathf.Lerp(_colorLastFog.r,colorFog[lightIndex].r,Time.deltaTime * speedColor);
+		_colorLastFog.g = Mathf.Lerp(_colorLastFog.g,colorFog[lightIndex].g,Time.deltaTime * speedColor);
+		_colorLastFog.b = Mathf.Lerp(_colorLastFog.b,colorFog[lightIndex].b,Time.deltaTime * speedColor);
 		RenderSettings.fogColor = _colorLastFog;
 		_camera.backgroundColor = _colorLastFog;
 
