@@ -19,7 +19,7 @@ public class MainMenu : MonoBehaviour
 
     int currentGame;
 
-    int bufferInt;
+    int lastCrystalContinue;
 
     int crystalContinue;
 
@@ -260,8 +260,8 @@ public class MainMenu : MonoBehaviour
         UIMenu.instance.panelGame.SetActive(!_open);
         UIMenu.instance.panelPause.SetActive(_open);
         UIMenu.instance.textDistacePause.text = Player.instance.distance.ToString() + " " + LocalizationManager.GetWord("m");
-        GameObject continueButton = UIMenu.instance.panelPause.transform.Find("ButtonResume").gameObject;
-        continueButton.SetActive(true);
+        GameObject resumeButton = UIMenu.instance.panelPause.transform.Find("ButtonResume").gameObject;
+        resumeButton.SetActive(true);
         Sound.ButtonPlay();
         Time.timeScale = _open ? 0 : 1;
         MenuCamera.instance.SetBlur(!_open);
@@ -518,16 +518,16 @@ public class MainMenu : MonoBehaviour
         {
             if (UIMenu.instance.panelWhite.gameObject.GetComponent<Image>().color.a <= 0)
             {
-                Lose2(_open);
+                OpenLose(_open);
             }
         }
         else
         {
-            Lose2(_open);
+            OpenLose(_open);
         }
     }
 
-    void Lose2(bool _open)
+    void OpenLose(bool _open)
     {
         UIMenu.instance.panelGame.SetActive(!_open);
         UIMenu.instance.panelLose.SetActive(_open);
@@ -562,9 +562,9 @@ public class MainMenu : MonoBehaviour
         Sound.instance.MusicPause(_open);
     }
 
-    public void Countinue(int _t)
+    public void Countinue(int _byVideo)
     {
-        if (_t == 0)
+        if (_byVideo == 0)
         {
             if (PlayerSave.GetInt("Crystal") < crystalContinue)
             {
@@ -596,10 +596,10 @@ public class MainMenu : MonoBehaviour
         }
         else if(currentGame >= 2)
         {
-            crystalCount = 2 * bufferInt;
+            crystalCount = 2 * lastCrystalContinue;
         }
 
-        bufferInt = crystalCount;
+        lastCrystalContinue = crystalCount;
         return crystalCount;
     }
 

@@ -40,7 +40,7 @@ public class Player : MonoBehaviour
     private bool record = true;
     private float powerOff = 22f;
 
-    private bool lose;
+    private bool crashArmed;
 
     private float defaultMaxSpeed;
 
@@ -62,7 +62,7 @@ public class Player : MonoBehaviour
 
     private SphereCollider col;
 
-    private int lastDisatnse=80;
+    private int nextColorDistance=80;
 
     private void Awake()
     {
@@ -122,7 +122,7 @@ public class Player : MonoBehaviour
         GetComponent<SphereCollider>().enabled = false;
         transform.position = startPos;
         rb.isKinematic = true;
-        lose = false;
+        crashArmed = false;
         _renderer.enabled = true;
         if (destroyBall != null)
         {
@@ -138,7 +138,7 @@ public class Player : MonoBehaviour
         // have been set by OnCollisionStay.
         transform.position = continuePoint.transform.position + new Vector3(0, 1.5f, 0);
         StartGame(distance);
-        lose = false;
+        crashArmed = false;
         GameController.ContinueTimer();
         _renderer.enabled = true;
         if (destroyBall != null)
@@ -148,10 +148,10 @@ public class Player : MonoBehaviour
         StartCoroutine(_NotCrash());
     }
 
-    public void StartGame(int dis)
+    public void StartGame(int startDistance)
     {
         GetComponent<SphereCollider>().enabled = true;
-        distance = dis;
+        distance = startDistance;
         rb.isKinematic = false;
         record = true;
     }
@@ -248,7 +248,7 @@ public class Player : MonoBehaviour
             // Arms crash detection; SetStartPos and SetCountinue disarm it again.
             if (speed > 20)
             {
-                lose = true;
+                crashArmed = true;
             }
 
             // This is straight-line distance from the start, not the length of the path rolled.
@@ -258,10 +258,10 @@ public class Player : MonoBehaviour
 
             // Changes colours each time another 80 m is passed: first past 80, then past 160, and
             // so on.
-            if(distance>lastDisatnse)
+            if(distance>nextColorDistance)
             {
                 GameController.instance.RandomColor();
-                lastDisatnse += 80;
+                nextColorDistance += 80;
             }
 
             // Shown at most once per run (StartGame resets record), and only when a stored best
@@ -336,7 +336,7 @@ public class Player : MonoBehaviour
     {
         // Needs a Crash-tagged hit, an armed run and no blink in progress. Only one debris object
         // is created per loss, and the loss screen follows after 2 s.
-        if (collision.collider.gameObject.CompareTag("Crash") && lose && !notCrash)
+        if (collision.collider.gameObject.CompareTag("Crash") && crashArmed && !notCrash)
         {
             if (destroyBall == null)
             {
@@ -388,8 +388,8 @@ public class Player : MonoBehaviour
             MainMenu.instance.Pause(true);
             // Reaching Win pauses the game and hides Resume, so the run cannot be continued.
             UIMenu.instance.textDistacePause.text = distance.ToString() +" " +LocalizationManager.GetWord("m")+ Environment.NewLine + LocalizationManager.GetWord("Win");
-            GameObject con = UIMenu.instance.panelPause.transform.Find("ButtonResume").gameObject;
-            con.SetActive(false);
+            GameObject resumeButton = UIMenu.instance.panelPause.transform.Find("ButtonResume").gameObject;
+            resumeButton.SetActive(false);
         }
     }
 
