@@ -7,8 +7,8 @@ public class CurvedControls : MonoBehaviour
     public float _y;
     public Material[] _mat;
     public float speed = 1;
-    private float xLast;
-    private float yLast;
+    private float targetX;
+    private float targetY;
     public static CurvedControls instance;
     public float timer;
     private float timerChange = 5;
@@ -30,8 +30,8 @@ public class CurvedControls : MonoBehaviour
     }
     public void SetStart()
     {
-        // Flattens but keeps xLast/yLast, so easing resumes toward the old targets while distance
-        // exceeds 200.
+        // Flattens but keeps targetX/targetY, so easing resumes toward the old targets while
+        // distance exceeds 200.
         Start();
     }
     void Update()
@@ -43,9 +43,9 @@ public class CurvedControls : MonoBehaviour
             {
                 timer = 0;
                 timerChange = Random.Range(5f, 10f);
-                xLast = Random.Range(-5f, 5);
-                // Integer overload, so yLast is a whole number from -3 to 2.
-                yLast = Random.Range(-3, 3);
+                targetX = Random.Range(-5f, 5);
+                // Integer overload, so targetY is a whole number from -3 to 2.
+                targetY = Random.Range(-3, 3);
             }
             else
             {
@@ -53,9 +53,9 @@ public class CurvedControls : MonoBehaviour
             }
             // A positive target only raises _x and any other target only lowers it, so _x already
             // beyond the target stays put; each step may overshoot by one frame's move.
-            if (xLast > 0)
+            if (targetX > 0)
             {
-                if (_x < xLast)
+                if (_x < targetX)
                 {
                     _x += Time.deltaTime * speed;
                     for (int i = 0; i < _mat.Length; i++)
@@ -65,7 +65,7 @@ public class CurvedControls : MonoBehaviour
                 }
             }
             else
-            if (_x > xLast)
+            if (_x > targetX)
             {
                 _x -= Time.deltaTime * speed;
                 for (int i = 0; i < _mat.Length; i++)
@@ -73,9 +73,9 @@ public class CurvedControls : MonoBehaviour
                     _mat[i].SetFloat("_X", _x);
                 }
             }
-            if (yLast > 0)
+            if (targetY > 0)
             {
-                if (_y < yLast)
+                if (_y < targetY)
                 {
                     _y += Time.deltaTime * speed;
                     for (int i = 0; i < _mat.Length; i++)
@@ -86,7 +86,7 @@ public class CurvedControls : MonoBehaviour
                 }
             }
             else
-            if (_y > yLast)
+            if (_y > targetY)
             {
                 _y -= Time.deltaTime * speed;
                 for (int i = 0; i < _mat.Length; i++)

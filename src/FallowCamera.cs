@@ -44,9 +44,9 @@ public class FallowCamera:MonoBehaviour
 			RaycastHit hit;
 			if(Physics.Raycast(transform.position,transform.forward,out hit,10,_mask))
 			{
-				Renderer[] child = hit.collider.GetComponentsInChildren<Renderer>();
-				for (int i = 0; i < child.Length; i++) 
-					_rendererPlatform.Add(child[i]);
+				Renderer[] renderers = hit.collider.GetComponentsInChildren<Renderer>();
+				for (int i = 0; i < renderers.Length; i++) 
+					_rendererPlatform.Add(renderers[i]);
 				for (int i = 0; i < _rendererPlatform.Count; i++) 
 					_rendererPlatform[i].enabled = false;
 			}

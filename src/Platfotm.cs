@@ -111,14 +111,14 @@ public class Platfotm : MonoBehaviour
     }
 
 
-    public void Visible(bool v)
+    public void Visible(bool _visible)
     {
-        visible = v;
+        visible = _visible;
         if(_anim.Length != 0)
         {
             for (int i = 0; i < _anim.Length; i++)
             {
-                _anim[i].enabled = v;
+                _anim[i].enabled = _visible;
             }
         }
     }

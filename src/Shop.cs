@@ -12,7 +12,7 @@ public class Shop : MonoBehaviour
     public Text timeStartPanel;
 
     private DateTime endTime;
-    private int act;
+    private int discount;
 
     IEnumerator Start()
     {
@@ -62,7 +62,7 @@ public class Shop : MonoBehaviour
             UIMenu.instance.panelTimeDiscount.SetActive(false);
         }
         // Caches the flag for OpenShop and Update. It is only refreshed here.
-        act = PlayerSave.GetInt("ShopPanel2");
+        discount = PlayerSave.GetInt("ShopPanel2");
         PlayerSaveFile.SaveFile();
     }
 
@@ -86,7 +86,7 @@ public class Shop : MonoBehaviour
     {
         for (int i = 0; i < UIMenu.instance.panelShopDis.Length; i++)
         {
-            if(act==0)
+            if(discount==0)
             {
                 UIMenu.instance.panelShopDis[i].SetActive(false);
                 timePanel.SetActive(false);
@@ -107,7 +107,7 @@ public class Shop : MonoBehaviour
 
     private void Update()
     {
-        if (act == 1)
+        if (discount == 1)
         {
             TimeSpan t = endTime.Subtract(DateTime.Now);
             string countDown = string.Format("{0}"+ LocalizationManager.GetWord("h")+" : {1}"+ LocalizationManager.GetWord("m"), t.Hours, t.Minutes);
@@ -117,8 +117,8 @@ public class Shop : MonoBehaviour
             }
 
             timeStartPanel.text = countDown;
-            // Past midnight the saved flags are cleared, but act stays 1, so the countdown keeps
-            // running until Start runs again.
+            // Past midnight the saved flags are cleared, but discount stays 1, so the countdown
+            // keeps running until Start runs again.
             if (t.TotalHours < 0)
             {
                 PlayerSave.SetInt("ShopPanel2", 0);

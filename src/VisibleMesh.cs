@@ -4,12 +4,12 @@ public class VisibleMesh : MonoBehaviour {
 
 	public Platfotm _platform;
 	public bool _lod;
-	bool v;
+	bool visible;
 
 	void OnBecameVisible(){
 		
 		_platform.Visible (true);
-		v = true;
+		visible = true;
 	}
 
 	void OnBecameInvisible(){
