@@ -17,17 +17,17 @@ public class Setting : MonoBehaviour
         instance = this;
         // Caps the frame rate at 60.
         Application.targetFrameRate = 60;
-        int _snd;
+        int _vol;
         // Sound is stored inverted: 0 means on (volume 1) and 1 means muted.
         if (PlayerSave.GetInt("Sound") == 0)
         {
-            _snd = 1;
+            _vol = 1;
         }
         else
         {
-            _snd = 0;
+            _vol = 0;
         }
-        AudioListener.volume = _snd;
+        AudioListener.volume = _vol;
     }
 
     void Start()
