@@ -36,8 +36,7 @@ public class SceneLoadMenu : MonoBehaviour
         // sees the name panel after 2 s; everyone else loads Scene_0 after 2 s.
         if (PlayerSave.GetString("PlayerID") == string.Empty)
         {
-            int rID = UnityEngine.Random.Range(0, 99999999);
-            PlayerSave.SetString("PlayerID", "twb"+rID);
+            PlayerSave.SetString("PlayerID", "twb" + UnityEngine.Random.Range(0, 99999999));
             Invoke("NamePl", 2);
         }
         else 

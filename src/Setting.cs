@@ -108,8 +108,7 @@ public class Setting : MonoBehaviour
 
     public void SetSound()
     {
-        int _snd = UIMenu.instance.sound.isOn ? 0: 1;
-        PlayerSave.SetInt("Sound", _snd);
+        PlayerSave.SetInt("Sound", UIMenu.instance.sound.isOn ? 0 : 1);
         int _vol;
         if (PlayerSave.GetInt("Sound") == 0)
         {
