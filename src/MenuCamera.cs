@@ -49,7 +49,7 @@ public class MenuCamera : MonoBehaviour
                 // cleared so this runs once.
                 if(transform.position.y <= target.position.y + 0.0004f)
                 {
-                    GetComponent<FallowCamera>().enabled = true;
+                    fallow.enabled = true;
                     Player.instance.StartGame(0);
                     menu = false;
                 }

@@ -212,7 +212,7 @@ public class UIMenu : MonoBehaviour {
 		Time.timeScale = 1;
 		PanelLoose1.SetActive(true);
 		PanelLoose2.SetActive(false);
-		instance.panelLose.SetActive (false);
+		panelLose.SetActive (false);
 		// The scene name's last character is the game type, e.g. a name ending in 2 selects type
 		// 2; a non-digit makes int.Parse throw.
 		MainMenu.instance.SelectType (int.Parse (Application.loadedLevelName.Substring (Application.loadedLevelName.Length - 1)));
