@@ -28,7 +28,7 @@ public class ServerTime : MonoBehaviour
         ToEndServer();
     }
 
-    public IEnumerator GetTimeN()
+    public IEnumerator RequestTime()
     {
         WWW timeWWW = new WWW("http://gameserver.example/Slope/requestTime.php");
         yield return timeWWW;
@@ -50,8 +50,8 @@ public class ServerTime : MonoBehaviour
     /// </summary>
     DateTime GetNetworkTimeServer()
     {
-        instance.StartCoroutine(instance.GetTimeN());
-        return instance.networkDateTimeDay;
+        StartCoroutine(RequestTime());
+        return networkDateTimeDay;
     }
 
     IEnumerator UpdateTimeServer()
