@@ -17,17 +17,8 @@ public class Setting : MonoBehaviour
         instance = this;
         // Caps the frame rate at 60.
         Application.targetFrameRate = 60;
-        int _vol;
         // Sound is stored inverted: 0 means on (volume 1) and 1 means muted.
-        if (PlayerSave.GetInt("Sound") == 0)
-        {
-            _vol = 1;
-        }
-        else
-        {
-            _vol = 0;
-        }
-        AudioListener.volume = _vol;
+        AudioListener.volume = (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
     }
 
     void Start()
@@ -109,16 +100,7 @@ public class Setting : MonoBehaviour
     public void SetSound()
     {
         PlayerSave.SetInt("Sound", UIMenu.instance.sound.isOn ? 0 : 1);
-        int _vol;
-        if (PlayerSave.GetInt("Sound") == 0)
-        {
-            _vol = 1;
-        }
-        else
-        {
-            _vol = 0;
-        }
-        AudioListener.volume = _vol;
+        AudioListener.volume = (PlayerSave.GetInt("Sound") == 0) ? 1 : 0;
 
         Sound.ButtonPlay();
     }
