@@ -42,7 +42,7 @@ public class Leaderbord : MonoBehaviour
 
 		for (int i = 0; i < modes.Length && PlayerSave.GetInt("AwardOncePanel") == 0; i++)
 		{
-			WWW www = Request("getScores.php?table=" + modes[i] + "AwardDay");
+			WWW www = Scores(modes[i] + "AwardDay");
 			yield return www;
 			string[] rows = Rows(www);
 			if (rows.Length > 0 && rows[0].Split('\t')[0] == PlayerSave.GetString("PlayerID"))
@@ -58,6 +58,11 @@ public class Leaderbord : MonoBehaviour
 	static WWW Request(string query)
 	{
 		return new WWW(url + query);
+	}
+
+	static WWW Scores(string table)
+	{
+		return Request("getScores.php?table=" + WWW.EscapeURL(table));
 	}
 
 	static string[] Rows(WWW www)
@@ -94,7 +99,7 @@ public class Leaderbord : MonoBehaviour
 
 	IEnumerator List(string table, string id)
 	{
-		WWW www = Request("getScores.php?table=" + WWW.EscapeURL(table));
+		WWW www = Scores(table);
 		yield return www;
 		string[] rows = Rows(www);
 		textList.text = string.Empty;
@@ -119,7 +124,7 @@ public class Leaderbord : MonoBehaviour
 
 	static IEnumerator Winner(string table)
 	{
-		WWW www = Request("getScores.php?table=" + WWW.EscapeURL(table));
+		WWW www = Scores(table);
 		yield return www;
 		string[] rows = Rows(www);
 		UIMenu.instance.playerWinner.text = rows.Length > 0 ? Row(rows[0]) : string.Empty;
